@@ -21,11 +21,11 @@ namespace MVisionControl
         [DllImport("MVision.dll", EntryPoint = "Initialize", CallingConvention = CallingConvention.StdCall)] //初始化
         public static extern Int32 MVInitialize(int CamNum, int TempSize, double[] TempVal);
         [DllImport("MVision.dll", EntryPoint = "CheckComp", CallingConvention = CallingConvention.StdCall)] //检测元件
-        public static extern Int32 MVCheckComp(int Data, int hWnd, int DstWidth, int DstHeight);
+        public static extern Int32 MVCheckComp(IntPtr Data, int hWnd, int DstWidth, int DstHeight);
         [DllImport("MVision.dll", EntryPoint = "CheckNozzle", CallingConvention = CallingConvention.StdCall)] //检测吸嘴
-        public static extern Int32 MVCheckNozzle(int Data, int hWnd, int DstWidth, int DstHeight);
+        public static extern Int32 MVCheckNozzle(IntPtr Data, int hWnd, int DstWidth, int DstHeight);
         [DllImport("MVision.dll", EntryPoint = "CheckMark", CallingConvention = CallingConvention.StdCall)] //检测基准点
-        public static extern Int32 MVCheckMark(int Data, int hWnd, int DstWidth, int DstHeight, int MarkShape);
+        public static extern Int32 MVCheckMark(IntPtr Data, int hWnd, int DstWidth, int DstHeight, int MarkShape);
 
         [DllImport("MVision.dll", EntryPoint = "GetOffset", CallingConvention = CallingConvention.StdCall)] //读取检测结果
         public static extern void MVGetOffset(out double w, out double h, out double ow, out double oh, out double a);
@@ -512,7 +512,7 @@ namespace MVisionControl
                         // The threshold is pushed before each check because compThreshold has no
                         // setter that forwards it to the native library.
                         MVSetThreshold(compThreshold);
-                        compSum = MVCheckComp(m_ip.ToInt32(), handle, Width, Height);
+                        compSum = MVCheckComp(m_ip, handle, Width, Height);
                         // Results are read back as raw pixel values. The
                         // CompWidth/CompHeight/CompOffset properties scale them on read, so they
                         // can change mid-read while a pass is running.
@@ -529,7 +529,7 @@ namespace MVisionControl
                         }
 
                         MVSetThreshold(compThreshold);
-                        compSum = MVCheckNozzle(m_ip.ToInt32(), handle, Width, Height);
+                        compSum = MVCheckNozzle(m_ip, handle, Width, Height);
                         MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOoffsetA);
 
                         break;
@@ -542,7 +542,7 @@ namespace MVisionControl
                             if (m_ip == IntPtr.Zero) { Camera2 = null; }
                         }
                         MVSetThreshold(compThreshold);
-                        compSum = MVCheckMark(m_ip.ToInt32(), handle, Width, Height, ModeShape);
+                        compSum = MVCheckMark(m_ip, handle, Width, Height, ModeShape);
                         MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOoffsetA);
                         break;
                 }

@@ -14,6 +14,28 @@ namespace SucfaceMount
         //Singleton Instance
         public static volatile SysParam Instance = null;
 
+        //Parameters, as MainForm names them; primitive values and arrays only (SysParamBinder)
+        public uint macAdd1, macAdd2, ipAdd, ipPort;
+        public double HomePosX, HomePosY, VisionX, VisionY, VisionOffsetX, VisionOffsetY;
+        public double LeftPrickOffsetX, LeftPrickOffsetY, BackPrickOffsetX, BackPrickOffsetY;
+        public double DiscardCompPosX, DiscardCompPosY;
+        public double ZAxisNozzleDownPCBPos, ZAxisNozzleDownStackPos, ZAxisNozzleDownFrontStackPos;
+        public double ZAxisNozzleDownDiscardPos, ZAxisPrickDownPos;
+        public bool DoubleVisionCheck, PressureCheckTotal;
+        public double PixelScaleX1 = 1, PixelScaleY1 = 1, PixelScaleX2 = 1, PixelScaleY2 = 1;
+        public double VisionZ, NozzleVisionZ, VisionValueNozzle, VisionValueComp;
+        public double NozzleOffsetX, NozzleOffsetY, CameraAngle1, FeedBack;
+        public uint ZAxisStackDealy, ZAxisPcbDealy1, ZAxisPcbDealy2, CameraKey1, CameraKey2;
+        public double Nozzle1VisionX, Nozzle1VisionY, Nozzle2VisionX, Nozzle2VisionY;
+        public double MarkVisionOffsetX, MarkVisionOffsetY;
+        public int BlowingDealy1, BlowingDealy2;
+        public double[] NozzleX = new double[4], NozzleY = new double[4], NozzleZ = new double[4];
+        public double[] StackX = new double[60], StackY = new double[60];
+        public int[] StackFeed = new int[60], StackWidth = new int[60];
+        public double[] IcStackStartX = new double[10], IcStackStartY = new double[10];
+        public double[] IcStackEndX = new double[10], IcStackEndY = new double[10];
+        public int[] IcStackArrayX = new int[10], IcStackArrayY = new int[10];
+
         /// <summary>
         /// Every construction replaces the shared instance, and so does every successful Load.
         /// </summary>

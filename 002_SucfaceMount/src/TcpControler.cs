@@ -903,7 +903,7 @@ namespace SucfaceMount
         public CmdResultType MHalt(AxisType axisMark)
         {
             byte[] SendBuffer = new byte[4]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_HALT);
+            SendBuffer[0] = (byte)(CmdType.CMD_HALT_IMM);
             SendBuffer[1] = 0;
             SendBuffer[2] = (byte)axisMark;
             SendBuffer[3] = 0x00;
@@ -931,7 +931,7 @@ namespace SucfaceMount
         {
             // The reply must be at least 42 bytes long for the reads below.
             byte[] SendBuffer = new byte[4]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_UPDATE);
+            SendBuffer[0] = (byte)(CmdType.CMD_UPDATE_IMM);
             SendBuffer[1] = 0;
             byte[] ReceiveBuffer;
             if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
@@ -1020,7 +1020,7 @@ namespace SucfaceMount
         public CmdResultType SetDO_IMM()
         {
             byte[] SendBuffer = new byte[8]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_DO);
+            SendBuffer[0] = (byte)(CmdType.CMD_SET_DO_IMM);
             SendBuffer[1] = 0;
             SendBuffer[2] = 0;
             SendBuffer[3] = 0;
@@ -1054,7 +1054,7 @@ namespace SucfaceMount
         {
 
             byte[] SendBuffer = new byte[8]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_DO_QUEUE);
+            SendBuffer[0] = (byte)(CmdType.CMD_SET_DO_QUEUE);
             SendBuffer[1] = 0;
             SendBuffer[2] = 0;
             SendBuffer[3] = 0;
@@ -1115,7 +1115,7 @@ namespace SucfaceMount
         public bool ReadSpeed()
         {
             byte[] SendBuffer = new byte[8]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_READ_PTP_TABLE);
+            SendBuffer[0] = (byte)(CmdType.CMD_READ_SPEED_IMM);
             SendBuffer[1] = 0;
             byte[] ReceiveBuffer;
             if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
@@ -1131,7 +1131,7 @@ namespace SucfaceMount
             // The frame is a 4-byte header followed by three blocks of six little-endian ints:
             // acceleration, deceleration, then velocity. That is 4 + 72 = 76 bytes.
             byte[] SendBuffer = new byte[76]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_WRITE_PTP_TABLE);
+            SendBuffer[0] = (byte)(CmdType.CMD_WRITE_SPEED_IMM);
             SendBuffer[1] = 0;
             SendBuffer[2] = (byte)value;
             int k = 4;
@@ -1172,7 +1172,7 @@ namespace SucfaceMount
         public CmdResultType WriteSpeed_QUEUE(int value, int scale)
         {
             byte[] SendBuffer = new byte[76]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_WRITE_PTP_TABLE_QUEUE);
+            SendBuffer[0] = (byte)(CmdType.CMD_WRITE_SPEED_QUEUE);
             SendBuffer[1] = 0;
             SendBuffer[2] = (byte)value;
             int k = 4;
@@ -1207,7 +1207,7 @@ namespace SucfaceMount
         public bool ReadParam(uint address,out int date)
         {
             byte[] SendBuffer = new byte[12]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_READ_PARAMETER);
+            SendBuffer[0] = (byte)(CmdType.CMD_PARAM_READ_IMM);
             SendBuffer[1] = 0;
             // The address is little-endian in bytes 4..7. Bytes 2..3 and 8..11 stay zero.
             SendBuffer[4] = (byte)((address >> 0) & 0xFF);
@@ -1229,7 +1229,7 @@ namespace SucfaceMount
         {
             
             byte[] SendBuffer = new byte[12]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_WRITE_PARAMETER);
+            SendBuffer[0] = (byte)(CmdType.CMD_PARAM_WRITE_IMM);
             SendBuffer[1] = 0;
             SendBuffer[4] = (byte)((address >> 0) & 0xFF);
             SendBuffer[5] = (byte)((address >> 8) & 0xFF);
@@ -1251,7 +1251,7 @@ namespace SucfaceMount
         {
             // This asks the controller to persist its parameters. Only the echo is checked.
             byte[] SendBuffer = new byte[4]; 
-            SendBuffer[0] = (byte)(CmdType.CMD_SAVE_PARAMETER);
+            SendBuffer[0] = (byte)(CmdType.CMD_PARAM_SAVE_IMM);
             SendBuffer[1] = 0;
             byte[] ReceiveBuffer;
             if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
@@ -1271,7 +1271,7 @@ namespace SucfaceMount
                 posTemp[i] = (int)Math.Round(pos[i] * EFAC[i]) * 1000;
             }
             byte[] SendBuffer = new byte[28];
-            SendBuffer[0] = (byte)CmdType.CMD_WRITE_POS;
+            SendBuffer[0] = (byte)CmdType.CMD_WRITE_POS_IMM;
             SendBuffer[1] = 0;
             SendBuffer[2] = (byte)(axisNum);
             SendBuffer[3] = 0x00;
@@ -1320,17 +1320,16 @@ namespace SucfaceMount
 
         public CmdResultType SetDelayMs_QUEUE(UInt16 delayMs)
         {
-            byte[] SendBuffer = new byte[4]; 
-            SendBuffer[0] = (byte)CmdType.CMD_DELAY;
-            SendBuffer[1] = 0;
-            SendBuffer[2] = (byte)((delayMs >> 0) & 0XFF);
-            SendBuffer[3] = (byte)((delayMs >> 8) & 0XFF);
-            // delayMs has already been packed into bytes 2..3 by this point. A zero delay is
-            // therefore queued as zero.
+            // A zero delay is queued as 1 ms.
             if(delayMs == 0)
             {
                 delayMs = 1;
             }
+            byte[] SendBuffer = new byte[4]; 
+            SendBuffer[0] = (byte)CmdType.CMD_DEALY_QUEUE;
+            SendBuffer[1] = 0;
+            SendBuffer[2] = (byte)((delayMs >> 0) & 0XFF);
+            SendBuffer[3] = (byte)((delayMs >> 8) & 0XFF);
             SendBuffers.Add(SendBuffer);
             return CmdResultType.Done;
         }
@@ -1338,7 +1337,7 @@ namespace SucfaceMount
         public CmdResultType ControlCmdBuf(ControlBufType cb)
         {
             byte[] SendBuffer = new byte[4]; 
-            SendBuffer[0] = (byte)CmdType.CMD_CONTROL;
+            SendBuffer[0] = (byte)CmdType.CMD_CONTROL_BUF_IMM;
             SendBuffer[1] = 0;
             SendBuffer[2] = (byte)cb;
             SendBuffer[3] = 0;
