@@ -253,7 +253,14 @@ namespace SucfaceMount
             {
                 return;
             }
-            String str = saveFileDialog.FileName;
+            SaveFile(saveFileDialog.FileName);
+        }
+
+        /// <summary>
+        /// Writes every machine parameter to the file str and checks it by reading it back.
+        /// </summary>
+        internal void SaveFile(String str)
+        {
 
             // FileMode.Create truncates an existing file, so a shorter parameter set leaves no
             // stale trailing lines.
@@ -739,7 +746,14 @@ namespace SucfaceMount
             {
                 return;
             }
-            String str = openFileDialog.FileName;
+            ReadFile(openFileDialog.FileName);
+        }
+
+        /// <summary>
+        /// Loads every machine parameter from the file str and refreshes the dialog.
+        /// </summary>
+        internal void ReadFile(String str)
+        {
 
             FileStream fs = new FileStream(str, FileMode.Open, FileAccess.Read);//打开读取文件    
             StreamReader sr = new StreamReader(fs, System.Text.Encoding.Default);   //读取   
