@@ -169,14 +169,13 @@ namespace SucfaceMount
         }
 
         /// <summary>
-        /// Takes the parameters from SystemParam.dat, starts the vision with them and connects the
-        /// controller. An address given in the connection dialog is kept.
+        /// Takes the parameters from SystemParam.dat, connects the controller and starts the vision
+        /// with them. An address given in the connection dialog is kept.
         /// </summary>
         private void MainForm_Load(object sender, EventArgs e)
         {
             SysParam.Load();
             LoadSysParam();
-            ApplyVisionParam();
 
             controler = new TcpControler();
             controler.owner = this;
@@ -186,7 +185,11 @@ namespace SucfaceMount
             {
                 ipAdd = controler.IpAdd;
                 ipPort = controler.Port;
-                SaveSysParam();
+                SaveSysParam(); //applies the vision parameters too
+            }
+            else
+            {
+                ApplyVisionParam();
             }
             timerUpdate.Enabled = true;
         }
