@@ -11,11 +11,16 @@ namespace MVisionControl
     {
         private const int MaxTempSize = 100;
         /// <summary>
-        /// One semaphore is shared by every instance of the control, with a maximum count of 1. A
-        /// Release while the count is already 1 throws SemaphoreFullException, so each request must
-        /// be matched by the worker taking one WaitOne.
+        /// Each instance of the control has its own semaphore, which wakes only its own worker, with
+        /// a maximum count of 1. A Release while the count is already 1 throws
+        /// SemaphoreFullException, so each request must be matched by the worker taking one WaitOne.
         /// </summary>
-        private static Semaphore sem = new Semaphore(0, 1);
+        private Semaphore sem = new Semaphore(0, 1);
+        /// <summary>
+        /// Held while the cameras are replaced or a frame is grabbed, so Initialize never disposes
+        /// a camera the worker is using.
+        /// </summary>
+        private readonly object cameraLock = new object();
 
         #region 声明API
         [DllImport("MVision.dll", EntryPoint = "Initialize", CallingConvention = CallingConvention.StdCall)] //初始化
@@ -385,25 +390,27 @@ namespace MVisionControl
         /// </summary>
         public bool Initialize(String key1, String key2)
         {
-
-            if (Camera1 != null) { Camera1.Dispose(); Camera1 = null; } //先释放资源
-            if (Camera2 != null) { Camera2.Dispose(); Camera2 = null; } //先释放资源
-            cKey1 = key1;
-
-            Camera1 = new Camera();
-            // The arguments are 960x720 frames plus two per-camera numeric settings. Camera1
-            // serves component and nozzle checks, and Camera2 serves mark checks.
-            if (!Camera1.Initialize(cKey1, 960, 720, -8, 4770))
+            lock (cameraLock)
             {
-                Camera1 = null;
-            }
+                if (Camera1 != null) { Camera1.Dispose(); Camera1 = null; } //先释放资源
+                if (Camera2 != null) { Camera2.Dispose(); Camera2 = null; } //先释放资源
+                cKey1 = key1;
+
+                Camera1 = new Camera();
+                // The arguments are 960x720 frames plus two per-camera numeric settings. Camera1
+                // serves component and nozzle checks, and Camera2 serves mark checks.
+                if (!Camera1.Initialize(cKey1, 960, 720, -8, 4770))
+                {
+                    Camera1 = null;
+                }
 
 
-            cKey2 = key2;
-            Camera2 = new Camera();
-            if (!Camera2.Initialize(cKey2, 960, 720, -6, 2770))
-            {
-                Camera2 = null;
+                cKey2 = key2;
+                Camera2 = new Camera();
+                if (!Camera2.Initialize(cKey2, 960, 720, -6, 2770))
+                {
+                    Camera2 = null;
+                }
             }
 
             if (CheckCompThread == null)
@@ -474,7 +481,7 @@ namespace MVisionControl
         private volatile bool _CheckCompStop = false;
         private IntPtr m_ip = IntPtr.Zero;
         /// <summary>
-        /// Worker loop. It sleeps on the shared semaphore, runs one detection of the type last
+        /// Worker loop. It sleeps on the semaphore, runs one detection of the type last
         /// chosen by a Check*Run call, stores the raw pixel results, then sets goDone so the next
         /// request can be accepted. It exits only when _CheckCompStop is set and the semaphore is
         /// released.
@@ -501,12 +508,15 @@ namespace MVisionControl
                     case CheckVisionType.ComponentVision:
 
 
-                        if (Camera1 != null) 
+                        lock (cameraLock)
                         {
-                            m_ip = Camera1.QueryFrame();
-                            // A zero frame drops the camera reference without disposing it. Later
-                            // passes skip grabbing, and only Initialize brings the camera back.
-                            if (m_ip == IntPtr.Zero) { Camera1 = null; } 
+                            if (Camera1 != null) 
+                            {
+                                m_ip = Camera1.QueryFrame();
+                                // A zero frame disposes and drops the camera. Later passes skip
+                                // grabbing, and only Initialize brings the camera back.
+                                if (m_ip == IntPtr.Zero) { Camera1.Dispose(); Camera1 = null; } 
+                            }
                         }
                         
                         // The threshold is pushed before each check because compThreshold has no
@@ -522,10 +532,13 @@ namespace MVisionControl
                         break;
                     case CheckVisionType.NozzleVision:
 
-                        if (Camera1 != null)
+                        lock (cameraLock)
                         {
-                            m_ip = Camera1.QueryFrame();
-                            if (m_ip == IntPtr.Zero) { Camera1 = null; }
+                            if (Camera1 != null)
+                            {
+                                m_ip = Camera1.QueryFrame();
+                                if (m_ip == IntPtr.Zero) { Camera1.Dispose(); Camera1 = null; }
+                            }
                         }
 
                         MVSetThreshold(compThreshold);
@@ -536,10 +549,13 @@ namespace MVisionControl
 
                     case CheckVisionType.PCBVision:
 
-                        if (Camera2 != null)
+                        lock (cameraLock)
                         {
-                            m_ip = Camera2.QueryFrame();
-                            if (m_ip == IntPtr.Zero) { Camera2 = null; }
+                            if (Camera2 != null)
+                            {
+                                m_ip = Camera2.QueryFrame();
+                                if (m_ip == IntPtr.Zero) { Camera2.Dispose(); Camera2 = null; }
+                            }
                         }
                         MVSetThreshold(compThreshold);
                         compSum = MVCheckMark(m_ip, handle, Width, Height, ModeShape);

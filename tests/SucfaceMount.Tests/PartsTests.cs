@@ -92,6 +92,27 @@ namespace SucfaceMount.Tests
             }
         }
 
+        [Fact]
+        public void EachVisionControlWakesOnlyItsOwnWorker()
+        {
+            Bench.Disc("cam1", 600, 300, 40);
+            MVision one = new MVision(), other = new MVision();
+            try
+            {
+                one.Initialize("cam1", "cam1");
+                other.Initialize("cam1", "cam1");
+                for (int i = 0; i < 10; i++)
+                {
+                    Check(one, one.CheckNozzleRun);
+                }
+            }
+            finally
+            {
+                one.Release();
+                other.Release();
+            }
+        }
+
         private static void Check(MVision vision, Action run)
         {
             bool beat = vision.HeartBeat;
