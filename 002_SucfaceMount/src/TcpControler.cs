@@ -929,12 +929,13 @@ namespace SucfaceMount
 
         public CmdResultType Update()
         {
-            // The reply must be at least 42 bytes long for the reads below.
+            // The reply must be at least 42 bytes long for the reads below. A reply that has only
+            // partly arrived counts as an error.
             byte[] SendBuffer = new byte[4]; 
             SendBuffer[0] = (byte)(CmdType.CMD_UPDATE_IMM);
             SendBuffer[1] = 0;
             byte[] ReceiveBuffer;
-            if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
+            if (!SendAndReceive(SendBuffer, out ReceiveBuffer) || ReceiveBuffer.Length < 42)
             {
                 return CmdResultType.Error;
             }
@@ -1215,7 +1216,7 @@ namespace SucfaceMount
             SendBuffer[6] = (byte)((address >> 16) & 0xFF);
             SendBuffer[7] = (byte)((address >> 24) & 0xFF);
             byte[] ReceiveBuffer;
-            if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
+            if (!SendAndReceive(SendBuffer, out ReceiveBuffer) || ReceiveBuffer.Length < 12)
             {
                 date=0;
                 return false;
@@ -1266,9 +1267,10 @@ namespace SucfaceMount
             int[] posTemp = new int[6];
             for (int i = 0; i < 6; i++)
             {
-                // The whole array is converted through EFAC, including Z, and then scaled by 1000
-                // like the motion frames. Only the axes in axisNum are applied.
-                posTemp[i] = (int)Math.Round(pos[i] * EFAC[i]) * 1000;
+                // The array is converted to pulses, Z with its arc formula and the others through
+                // EFAC, and then scaled by 1000 like the motion frames. Only the axes in axisNum are
+                // applied.
+                posTemp[i] = (int)Math.Round(i == ZAxis ? ZAxisHeightToPulse(pos[i]) : pos[i] * EFAC[i]) * 1000;
             }
             byte[] SendBuffer = new byte[28];
             SendBuffer[0] = (byte)CmdType.CMD_WRITE_POS_IMM;
@@ -1298,7 +1300,7 @@ namespace SucfaceMount
             int[] posTemp = new int[6];
             for (int i = 0; i < 6; i++)
             {
-                posTemp[i] = (int)Math.Round(pos[i] * EFAC[i]) * 1000;
+                posTemp[i] = (int)Math.Round(i == ZAxis ? ZAxisHeightToPulse(pos[i]) : pos[i] * EFAC[i]) * 1000;
             }
             byte[] SendBuffer = new byte[28];
             SendBuffer[0] = (byte)CmdType.CMD_WRITE_POS_QUEUE;

@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 using static SucfaceMount.TcpControler;
 
@@ -158,6 +161,49 @@ namespace SucfaceMount.Tests
             c.Update();
             Assert.True(c.IsBufRunDone());
             Assert.True(c.InPos(XAxis, 0));
+        }
+
+        [Fact]
+        public void UpdateTakesAStatusReplyOnlyOnceItHasWhollyArrived()
+        {
+            // A controller whose first reply comes in two parts
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread peer = new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    byte[] frame = new byte[4];
+                    for (int n = 0; stream.Read(frame, 0, 4) == 4; n++)
+                    {
+                        byte[] answer;
+                        lock (bench.Stub) answer = bench.Stub.Answer(frame);
+                        int sent = 0;
+                        if (n == 0)
+                        {
+                            sent = 20;
+                            stream.Write(answer, 0, sent);
+                            Thread.Sleep(100);
+                        }
+                        stream.Write(answer, sent, answer.Length - sent);
+                    }
+                }
+            });
+            peer.IsBackground = true;
+            peer.Start();
+            TcpControler split = new TcpControler();
+            split.IpAdd = Bench.Loopback;
+            split.Port = (uint)((IPEndPoint)listener.LocalEndpoint).Port;
+            Assert.True(split.ConnectTo());
+            c.DPTP(XAxis, YAxis, -20, -30, CmdType.CMD_PTP_IMM);
+
+            Assert.Equal(CmdResultType.Error, split.Update());
+            Thread.Sleep(200);
+            Assert.True(Bench.Pump(() => split.Update() == CmdResultType.Done && split.Status[XAxis] == AxisStateType.AX_READY));
+            Assert.True(split.InPos(XAxis, -20));
+            split.CloseConnect();
+            listener.Stop();
         }
 
         [Fact]
