@@ -383,7 +383,7 @@ namespace SucfaceMount
                         {
                             // Y homing kicks off X, so the axes home one after the other, Y first.
                             // X is left alone if it is already partway through its own sequence.
-                            if (XState == HomeStateType.None || XState == HomeStateType.OK)
+                            if (XState == HomeStateType.None || XState == HomeStateType.Done)
                             {
                                 XState = HomeStateType.Stage1;
                             }
@@ -401,8 +401,8 @@ namespace SucfaceMount
         private void buttonStart_Click(object sender, EventArgs e)
         {
             // Only Y is started here, because X is chained from Y's completion. A press while
-            // homing is already under way is ignored.
-            if (YState == HomeStateType.None || YState == HomeStateType.OK)
+            // homing is already under way is ignored; a homed axis is homed again.
+            if (YState == HomeStateType.None || YState == HomeStateType.Done)
             {
                 // This re-applies the speed on axis 4 before every start, in case it was changed
                 // since the dialog loaded.
