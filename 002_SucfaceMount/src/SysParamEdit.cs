@@ -151,6 +151,7 @@ namespace SucfaceMount
                         }
                     }
                 }
+                key.Close();
             }
         }
         /// <summary>
@@ -737,8 +738,8 @@ namespace SucfaceMount
         /// <summary>
         /// Loads all parameters from a file written by buttonSaveFile_Click, reading lines in the
         /// same fixed order. Each line is parsed with the type of its target field: uint, double,
-        /// bool or int. A missing line or text that does not parse throws, and fields assigned
-        /// before that point keep the new values.
+        /// bool or int. A missing line or text that does not parse closes the file and shows a
+        /// format error, and fields assigned before that point keep the new values.
         /// </summary>
         private void buttonReadFile_Click(object sender, EventArgs e)
         {
@@ -757,85 +758,96 @@ namespace SucfaceMount
 
             FileStream fs = new FileStream(str, FileMode.Open, FileAccess.Read);//打开读取文件    
             StreamReader sr = new StreamReader(fs, System.Text.Encoding.Default);   //读取   
-            // The MAC and IP fields are read here although this form does not display them.
-            // textBoxMac is not refreshed below.
-            owner.macAdd1 = uint.Parse(sr.ReadLine());
-            owner.macAdd2 = uint.Parse(sr.ReadLine());
-            owner.ipAdd = uint.Parse(sr.ReadLine());
-            owner.ipPort = uint.Parse(sr.ReadLine());
+            try
+            {
+                // The MAC and IP fields are read here although this form does not display them.
+                // textBoxMac is not refreshed below.
+                owner.macAdd1 = uint.Parse(sr.ReadLine());
+                owner.macAdd2 = uint.Parse(sr.ReadLine());
+                owner.ipAdd = uint.Parse(sr.ReadLine());
+                owner.ipPort = uint.Parse(sr.ReadLine());
             
-            owner.HomePosX = double.Parse(sr.ReadLine());
-            owner.HomePosY = double.Parse(sr.ReadLine());
-            owner.VisionX = double.Parse(sr.ReadLine());
-            owner.VisionY = double.Parse(sr.ReadLine());
-            owner.VisionOffsetX = double.Parse(sr.ReadLine());
-            owner.VisionOffsetY = double.Parse(sr.ReadLine());
-            owner.LeftPrickOffsetX = double.Parse(sr.ReadLine());
-            owner.LeftPrickOffsetY = double.Parse(sr.ReadLine());
-            owner.DiscardCompPosX = double.Parse(sr.ReadLine());
-            owner.DiscardCompPosY = double.Parse(sr.ReadLine());
-            owner.ZAxisNozzleDownPCBPos = double.Parse(sr.ReadLine());
-            owner.ZAxisNozzleDownStackPos = double.Parse(sr.ReadLine());
-            owner.ZAxisNozzleDownFrontStackPos = double.Parse(sr.ReadLine());
-            owner.ZAxisNozzleDownDiscardPos = double.Parse(sr.ReadLine());
-            owner.ZAxisPrickDownPos = double.Parse(sr.ReadLine());
-            owner.DoubleVisionCheck = bool.Parse(sr.ReadLine());
-            owner.PixelScaleX1 = double.Parse(sr.ReadLine());
-            owner.PixelScaleY1 = double.Parse(sr.ReadLine());
-            owner.VisionZ = double.Parse(sr.ReadLine());
-            owner.PressureCheckTotal = bool.Parse(sr.ReadLine());
-            owner.VisionValueNozzle = double.Parse(sr.ReadLine());
-            owner.VisionValueComp = double.Parse(sr.ReadLine());
-            owner.NozzleVisionZ = double.Parse(sr.ReadLine());
-            owner.NozzleOffsetX = double.Parse(sr.ReadLine());
-            owner.NozzleOffsetY = double.Parse(sr.ReadLine());
-            // The delay fields are uint while the two blowing delays are int. The parse type must
-            // follow each field's type.
-            owner.ZAxisStackDealy = uint.Parse(sr.ReadLine());
-            owner.ZAxisPcbDealy1 = uint.Parse(sr.ReadLine());
-            owner.ZAxisPcbDealy2 = uint.Parse(sr.ReadLine());
-            owner.CameraKey1 = uint.Parse(sr.ReadLine());
-            owner.CameraKey2 = uint.Parse(sr.ReadLine());
-            owner.PixelScaleX2 = double.Parse(sr.ReadLine());
-            owner.PixelScaleY2 = double.Parse(sr.ReadLine());
-            owner.CameraAngle1 = double.Parse(sr.ReadLine());
-            owner.FeedBack = double.Parse(sr.ReadLine());
-            owner.Nozzle1VisionX = double.Parse(sr.ReadLine());
-            owner.Nozzle1VisionY = double.Parse(sr.ReadLine());
-            owner.Nozzle2VisionX = double.Parse(sr.ReadLine());
-            owner.Nozzle2VisionY = double.Parse(sr.ReadLine());
-            owner.MarkVisionOffsetX = double.Parse(sr.ReadLine());
+                owner.HomePosX = double.Parse(sr.ReadLine());
+                owner.HomePosY = double.Parse(sr.ReadLine());
+                owner.VisionX = double.Parse(sr.ReadLine());
+                owner.VisionY = double.Parse(sr.ReadLine());
+                owner.VisionOffsetX = double.Parse(sr.ReadLine());
+                owner.VisionOffsetY = double.Parse(sr.ReadLine());
+                owner.LeftPrickOffsetX = double.Parse(sr.ReadLine());
+                owner.LeftPrickOffsetY = double.Parse(sr.ReadLine());
+                owner.DiscardCompPosX = double.Parse(sr.ReadLine());
+                owner.DiscardCompPosY = double.Parse(sr.ReadLine());
+                owner.ZAxisNozzleDownPCBPos = double.Parse(sr.ReadLine());
+                owner.ZAxisNozzleDownStackPos = double.Parse(sr.ReadLine());
+                owner.ZAxisNozzleDownFrontStackPos = double.Parse(sr.ReadLine());
+                owner.ZAxisNozzleDownDiscardPos = double.Parse(sr.ReadLine());
+                owner.ZAxisPrickDownPos = double.Parse(sr.ReadLine());
+                owner.DoubleVisionCheck = bool.Parse(sr.ReadLine());
+                owner.PixelScaleX1 = double.Parse(sr.ReadLine());
+                owner.PixelScaleY1 = double.Parse(sr.ReadLine());
+                owner.VisionZ = double.Parse(sr.ReadLine());
+                owner.PressureCheckTotal = bool.Parse(sr.ReadLine());
+                owner.VisionValueNozzle = double.Parse(sr.ReadLine());
+                owner.VisionValueComp = double.Parse(sr.ReadLine());
+                owner.NozzleVisionZ = double.Parse(sr.ReadLine());
+                owner.NozzleOffsetX = double.Parse(sr.ReadLine());
+                owner.NozzleOffsetY = double.Parse(sr.ReadLine());
+                // The delay fields are uint while the two blowing delays are int. The parse type must
+                // follow each field's type.
+                owner.ZAxisStackDealy = uint.Parse(sr.ReadLine());
+                owner.ZAxisPcbDealy1 = uint.Parse(sr.ReadLine());
+                owner.ZAxisPcbDealy2 = uint.Parse(sr.ReadLine());
+                owner.CameraKey1 = uint.Parse(sr.ReadLine());
+                owner.CameraKey2 = uint.Parse(sr.ReadLine());
+                owner.PixelScaleX2 = double.Parse(sr.ReadLine());
+                owner.PixelScaleY2 = double.Parse(sr.ReadLine());
+                owner.CameraAngle1 = double.Parse(sr.ReadLine());
+                owner.FeedBack = double.Parse(sr.ReadLine());
+                owner.Nozzle1VisionX = double.Parse(sr.ReadLine());
+                owner.Nozzle1VisionY = double.Parse(sr.ReadLine());
+                owner.Nozzle2VisionX = double.Parse(sr.ReadLine());
+                owner.Nozzle2VisionY = double.Parse(sr.ReadLine());
+                owner.MarkVisionOffsetX = double.Parse(sr.ReadLine());
 
-            owner.MarkVisionOffsetY = double.Parse(sr.ReadLine());
-            owner.BlowingDealy1 = int.Parse(sr.ReadLine());
-            owner.BlowingDealy2 = int.Parse(sr.ReadLine());
-            owner.BackPrickOffsetX = double.Parse(sr.ReadLine());
-            owner.BackPrickOffsetY = double.Parse(sr.ReadLine());
-            // Loop counts must equal those used when saving (4, 60 and 10). Otherwise later lines
-            // are assigned to the wrong fields.
-            for (uint i = 0; i < 4; i++)
-            {
-                owner.Nozzle.X[i] = double.Parse(sr.ReadLine());
-                owner.Nozzle.Y[i] = double.Parse(sr.ReadLine());
-                owner.Nozzle.Z[i] = double.Parse(sr.ReadLine());
+                owner.MarkVisionOffsetY = double.Parse(sr.ReadLine());
+                owner.BlowingDealy1 = int.Parse(sr.ReadLine());
+                owner.BlowingDealy2 = int.Parse(sr.ReadLine());
+                owner.BackPrickOffsetX = double.Parse(sr.ReadLine());
+                owner.BackPrickOffsetY = double.Parse(sr.ReadLine());
+                // Loop counts must equal those used when saving (4, 60 and 10). Otherwise later lines
+                // are assigned to the wrong fields.
+                for (uint i = 0; i < 4; i++)
+                {
+                    owner.Nozzle.X[i] = double.Parse(sr.ReadLine());
+                    owner.Nozzle.Y[i] = double.Parse(sr.ReadLine());
+                    owner.Nozzle.Z[i] = double.Parse(sr.ReadLine());
+                }
+                for (uint i = 0; i < 60; i++)
+                {
+                    owner.LeftAndBackStack.X[i] = double.Parse(sr.ReadLine());
+                    owner.LeftAndBackStack.Y[i] = double.Parse(sr.ReadLine());
+                    owner.LeftAndBackStack.Feed[i] = int.Parse(sr.ReadLine());
+                    owner.LeftAndBackStack.Width[i] = int.Parse(sr.ReadLine());
+                }
+                for (uint i = 0; i < 10; i++)
+                {
+                    owner.IcStack.StartX[i] = double.Parse(sr.ReadLine());
+                    owner.IcStack.StartY[i] = double.Parse(sr.ReadLine());
+                    owner.IcStack.EndX[i] = double.Parse(sr.ReadLine());
+                    owner.IcStack.EndY[i] = double.Parse(sr.ReadLine());
+                    owner.IcStack.ArrayX[i] = int.Parse(sr.ReadLine());
+                    owner.IcStack.ArrayY[i] = int.Parse(sr.ReadLine());
+                }
             }
-            for (uint i = 0; i < 60; i++)
+            catch (Exception)
             {
-                owner.LeftAndBackStack.X[i] = double.Parse(sr.ReadLine());
-                owner.LeftAndBackStack.Y[i] = double.Parse(sr.ReadLine());
-                owner.LeftAndBackStack.Feed[i] = int.Parse(sr.ReadLine());
-                owner.LeftAndBackStack.Width[i] = int.Parse(sr.ReadLine());
+                new MyMessageBox(null, MyStrings.formatError, this.Location.X + this.Size.Width / 2, this.Location.Y + this.Size.Height / 2).Show();
+                return;
             }
-            for (uint i = 0; i < 10; i++)
+            finally
             {
-                owner.IcStack.StartX[i] = double.Parse(sr.ReadLine());
-                owner.IcStack.StartY[i] = double.Parse(sr.ReadLine());
-                owner.IcStack.EndX[i] = double.Parse(sr.ReadLine());
-                owner.IcStack.EndY[i] = double.Parse(sr.ReadLine());
-                owner.IcStack.ArrayX[i] = int.Parse(sr.ReadLine());
-                owner.IcStack.ArrayY[i] = int.Parse(sr.ReadLine());
+                sr.Close();
             }
-            sr.Close();
 
             // Refreshes only the fields this form shows. The rest are loaded into the owner
             // without any display.
@@ -928,8 +940,8 @@ namespace SucfaceMount
                     RunVisionDelayCounter--;
                     if (RunVisionDelayCounter == 0)
                     {
-                        // The camera is triggered only when Camera1 exists. The state still
-                        // advances to Stage6 either way.
+                        // The camera is triggered only when Camera1 exists, and the state then
+                        // advances to Stage6. Without a camera the measurement ends with a message.
                         if (owner.mVision1.Camera1 != null)
                         {
                             // The nozzle threshold is applied to CompThreshold and truncated to an
@@ -939,8 +951,13 @@ namespace SucfaceMount
                             // any later change as the new result being ready.
                             owner.HeartBeatBackup = owner.mVision1.HeartBeat;
                             owner.mVision1.CheckNozzleRun();
+                            VisionTestState = VisionTestStateType.Stage6;
                         }
-                        VisionTestState = VisionTestStateType.Stage6;
+                        else
+                        {
+                            new MyMessageBox(null, MyStrings.labelNotConnectCamera, this.Location.X + this.Size.Width / 2, this.Location.Y + this.Size.Height / 2).Show();
+                            VisionTestState = VisionTestStateType.None;
+                        }
                     }
                     break;
                 case VisionTestStateType.Stage6:

@@ -348,7 +348,8 @@ namespace SucfaceMount
                     break;
 
                 case VisionOffsetTestStateType.Stage5:
-                    // Waits 5 ticks after the move, then triggers one camera check.
+                    // Waits 5 ticks after the move, then triggers one camera check. Without a
+                    // camera the run ends with a message.
                     if (RunVisionDelayCounter == 0)
                     {
                         RunVisionDelayCounter = 5;
@@ -366,9 +367,14 @@ namespace SucfaceMount
                             // change of the heartbeat as a new result.
                             owner.HeartBeatBackup = owner.mVision1.HeartBeat;
                             owner.mVision1.CheckNozzleRun();
-                        }
 
-                        VisionOffsetTestState = VisionOffsetTestStateType.Stage6;
+                            VisionOffsetTestState = VisionOffsetTestStateType.Stage6;
+                        }
+                        else
+                        {
+                            new MyMessageBox(this, LocStrings.GetString("labelNotConnectCamera"), this.Location.X + this.Size.Width / 2, this.Location.Y + this.Size.Height / 2).Show();
+                            VisionOffsetTestState = VisionOffsetTestStateType.None;
+                        }
                     }
 
                     break;
@@ -471,9 +477,14 @@ namespace SucfaceMount
 
                             owner.HeartBeatBackup = owner.mVision1.HeartBeat;
                             owner.mVision1.CheckNozzleRun();
-                        }
 
-                        VisionOffsetTestState = VisionOffsetTestStateType.Stage12;
+                            VisionOffsetTestState = VisionOffsetTestStateType.Stage12;
+                        }
+                        else
+                        {
+                            new MyMessageBox(this, LocStrings.GetString("labelNotConnectCamera"), this.Location.X + this.Size.Width / 2, this.Location.Y + this.Size.Height / 2).Show();
+                            VisionOffsetTestState = VisionOffsetTestStateType.None;
+                        }
                     }
 
                     break;

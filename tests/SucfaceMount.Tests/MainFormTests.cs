@@ -139,5 +139,20 @@ namespace SucfaceMount.Tests
             Bench.Find<Button>(test, "buttonOK").PerformClick();
             Assert.Equal(DialogResult.Cancel, test.DialogResult);
         }
+
+        [Fact]
+        public void NozzleOffsetTestWithoutACameraEndsWithAMessageAndGivesNoResult()
+        {
+            MainForm main = bench.Start();
+            VisionOffsetTest test = new VisionOffsetTest(main);
+            test.Show();
+            Bench.Find<Button>(test, "buttonRun").PerformClick();
+            Assert.True(Bench.Pump(() => Bench.Messages().Length > 0, 30000));
+            Assert.Equal(new[] { MyStrings.labelNotConnectCamera }, Bench.Messages());
+            Assert.True(Bench.Pump(() => main.MainVisionTest && Bench.Find<Button>(test, "buttonOK").Enabled));
+
+            Bench.Find<Button>(test, "buttonOK").PerformClick();
+            Assert.Equal(DialogResult.Cancel, test.DialogResult);
+        }
     }
 }

@@ -101,6 +101,20 @@ namespace SucfaceMount.Tests
         }
 
         [Fact]
+        public void ReadFileOfATruncatedFileReportsAFormatErrorAndLeavesTheFileFree()
+        {
+            MainForm main = bench.Start();
+            SysParamEdit edit = Open(main);
+            string file = Path.GetFullPath("params.dat");
+            File.WriteAllLines(file, new[] { "1", "2" });
+            edit.ReadFile(file);
+            Assert.Equal(new[] { MyStrings.formatError }, Bench.Messages());
+
+            edit.SaveFile(file);
+            Assert.Contains("参数保存成功。", Bench.Messages());
+        }
+
+        [Fact]
         public void CameraChoiceListsTheStoredKeysAndKeepsTheChosenOne()
         {
             MainForm main = bench.Start(p => { p.CameraKey1 = 7; p.CameraKey2 = 123456789; });
@@ -135,6 +149,21 @@ namespace SucfaceMount.Tests
             Bench.Find<Button>(edit, "buttonVisionTest").PerformClick();
             Assert.True(Bench.Pump(() => Bench.Messages().Length > 1, 30000));
             Assert.Contains("心中点坐标:(-39.75,40.50)", Bench.Messages());
+        }
+
+        [Fact]
+        public void RotationCentreMeasurementWithoutACameraEndsWithAMessage()
+        {
+            MainForm main = bench.Start();
+            SysParamEdit edit = Open(main);
+            Button measure = Bench.Find<Button>(edit, "buttonVisionTest");
+            measure.PerformClick();
+            Assert.True(Bench.Pump(() => Bench.Messages().Length > 0, 30000));
+            Assert.Equal(new[] { MyStrings.labelNotConnectCamera }, Bench.Messages());
+
+            // It has ended, so another can start
+            measure.PerformClick();
+            Assert.True(Bench.Pump(() => Bench.Messages().Length > 1, 30000));
         }
     }
 }
