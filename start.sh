@@ -4,5 +4,5 @@
 here=$(cd "$(dirname "$0")" && pwd)
 mono "$here/stubs/ControllerStub/bin/Debug/net48/ControllerStub.exe" "${1:-5000}" &
 stub=$!
-mono "$here/002_SucfaceMount/bin/Debug/net48/SucfaceMount.exe"
+mono "$here/SucfaceMount/bin/Debug/net48/SucfaceMount.exe"
 kill $stub
