@@ -12,12 +12,12 @@ namespace SucfaceMount
 {
     public class TcpControler
     {
-        public const int FAxis = (int)0;
-        public const int ZAxis = (int)1;
-        public const int XAxis = (int)2;
-        public const int A1Axis = (int)3;
-        public const int YAxis = (int)4;
-        public const int A2Axis = (int)5;
+        public const int FAxis = 0;
+        public const int ZAxis = 1;
+        public const int XAxis = 2;
+        public const int A1Axis = 3;
+        public const int YAxis = 4;
+        public const int A2Axis = 5;
         private System.Resources.ResourceManager LocStrings = new System.Resources.ResourceManager(typeof(MyStrings));
         private System.Net.Sockets.TcpClient tcpClient;
         private System.Net.Sockets.NetworkStream tcpStream;
@@ -215,27 +215,27 @@ namespace SucfaceMount
 
         public void SetDoVacumm(int axisNum,bool value)
         {
-            // Only axis indices 3 and 5 are served; any other index is ignored.
-            if (axisNum == 3)
+            // Only the A1 and A2 axes are served; any other index is ignored.
+            if (axisNum == A1Axis)
                 DO_Vacuum1 = value;
-            else if (axisNum == 5)
+            else if (axisNum == A2Axis)
                 DO_Vacuum2 = value;
         }
         public void SetDoBlowing(int axisNum, bool value)
         {
-            if (axisNum == 3)
+            if (axisNum == A1Axis)
                 DO_Blowing1 = value;
-            else if (axisNum == 5)
+            else if (axisNum == A2Axis)
                 DO_Blowing2 = value;
         }
 
         public bool GetDiPressure(int axisNum)
         {
-            if (axisNum == 3)
+            if (axisNum == A1Axis)
                 return DI_Pressure;
-            else if (axisNum == 5)
+            else if (axisNum == A2Axis)
                 return DI_Pressure2;
-            // Any axis other than 3 or 5 reads as no pressure.
+            // Any axis other than A1 or A2 reads as no pressure.
             return false;
         }
         public bool DO_Pump
@@ -387,7 +387,7 @@ namespace SucfaceMount
         [Flags]
         public enum AxisType : short
         {
-            Null = (short)0,
+            Null = 0,
             FMark = (1 << FAxis),
             ZMark = (1 << ZAxis),
             XMark = (1 << XAxis),
@@ -542,7 +542,7 @@ namespace SucfaceMount
                 // Receive could read an old reply instead of the answer to this command.
                 if (tcpStream.DataAvailable)
                 {
-                    var dataRead = tcpStream.Read(new byte[tcpClient.Available], 0, tcpClient.Available);
+                    tcpStream.Read(new byte[tcpClient.Available], 0, tcpClient.Available);
                 }
                 tcpStream.Write(SendBuffer, 0, SendBuffer.Length);
             }
@@ -989,20 +989,20 @@ namespace SucfaceMount
                     case FAxis:
                     case A1Axis:
                     case A2Axis:
-                        PosMM[i] = (double)PosPulse[i] / EFAC[i];
+                        PosMM[i] = PosPulse[i] / EFAC[i];
                         break;
                     case ZAxis:
                         PosMM[ZAxis] = ZAxisPulseToHeight(PosPulse[ZAxis]);
                         break;
                     case XAxis:
-                        PosMM[XAxis] = (double)PosPulse[XAxis] / EFAC[XAxis];
+                        PosMM[XAxis] = PosPulse[XAxis] / EFAC[XAxis];
                         // In vision mode the shown X and Y include the camera offset from
                         // MainForm. PosPulse stays a raw nozzle position.
                         if (PosShow == PosShowType.VisionPosShow)
                             PosMM[XAxis] += ((MainForm)owner).VisionOffsetX;
                         break;
                     case YAxis:
-                        PosMM[YAxis] = (double)PosPulse[YAxis] / EFAC[YAxis];
+                        PosMM[YAxis] = PosPulse[YAxis] / EFAC[YAxis];
                         if (PosShow == PosShowType.VisionPosShow)
                             PosMM[YAxis] += ((MainForm)owner).VisionOffsetY;
                         break;
@@ -1205,7 +1205,7 @@ namespace SucfaceMount
             return CmdResultType.Done;
         }
 
-        public bool ReadParam(uint address,out int date)
+        public bool ReadParam(uint address,out int data)
         {
             byte[] SendBuffer = new byte[12]; 
             SendBuffer[0] = (byte)(CmdType.CMD_PARAM_READ_IMM);
@@ -1218,15 +1218,15 @@ namespace SucfaceMount
             byte[] ReceiveBuffer;
             if (!SendAndReceive(SendBuffer, out ReceiveBuffer) || ReceiveBuffer.Length < 12)
             {
-                date=0;
+                data=0;
                 return false;
             }
             // The value is a little-endian int read from reply bytes 8..11.
-            date = (ReceiveBuffer[8] & 0xFF) + ((ReceiveBuffer[9] & 0xFF) << 8) + ((ReceiveBuffer[10] & 0xFF) << 16) + ((ReceiveBuffer[11] & 0xFF) << 24);
+            data = (ReceiveBuffer[8] & 0xFF) + ((ReceiveBuffer[9] & 0xFF) << 8) + ((ReceiveBuffer[10] & 0xFF) << 16) + ((ReceiveBuffer[11] & 0xFF) << 24);
             return true;
         }
 
-        public bool WriteParam(uint address,int date)
+        public bool WriteParam(uint address,int data)
         {
             
             byte[] SendBuffer = new byte[12]; 
@@ -1236,10 +1236,10 @@ namespace SucfaceMount
             SendBuffer[5] = (byte)((address >> 8) & 0xFF);
             SendBuffer[6] = (byte)((address >> 16) & 0xFF);
             SendBuffer[7] = (byte)((address >> 24) & 0xFF);
-            SendBuffer[8] = (byte)((date >> 0) & 0xFF);
-            SendBuffer[9] = (byte)((date >> 8) & 0xFF);
-            SendBuffer[10] = (byte)((date >> 16) & 0xFF);
-            SendBuffer[11] = (byte)((date >> 24) & 0xFF);
+            SendBuffer[8] = (byte)((data >> 0) & 0xFF);
+            SendBuffer[9] = (byte)((data >> 8) & 0xFF);
+            SendBuffer[10] = (byte)((data >> 16) & 0xFF);
+            SendBuffer[11] = (byte)((data >> 24) & 0xFF);
             byte[] ReceiveBuffer;
             if (!SendAndReceive(SendBuffer, out ReceiveBuffer))
             {
