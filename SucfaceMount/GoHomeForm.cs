@@ -79,8 +79,8 @@ namespace SucfaceMount
             }
             YLMTN = controler.YLMTN;
 
-            // This sets the speed on axis 4 before any motion, and the timer is enabled only after
-            // that. The state machine does nothing until Start moves Y out of None.
+            // This sets speed grade 4 at full scale before any motion, and the timer is enabled
+            // only after that. The state machine does nothing until Start moves Y out of None.
             controler.WriteSpeed_IMM(4, 100);
             timerUI.Enabled = true;
         }
@@ -204,17 +204,16 @@ namespace SucfaceMount
 
             IsEnter = true;
 
-            // Axis 2 is X and axis 4 is Y throughout this dialog. A move is only commanded while
-            // Status for that axis is 0, which is treated as idle, so commands are never stacked
-            // on a moving axis.
+            // A move is only commanded while the axis reports AX_READY, which is treated as idle,
+            // so commands are never stacked on a moving axis.
             switch (XState)
             {
                 // None is also the fault and stop state. Any axis still moving here is halted on
                 // every tick until it stops.
                 case HomeStateType.None:
-                    if (controler.Status[2] != 0)
+                    if (controler.Status[TcpControler.XAxis] != TcpControler.AxisStateType.AX_READY)
                     {
-                        controler.SHalt(2);
+                        controler.SHalt(TcpControler.XAxis);
                     }
                     break;
                 case HomeStateType.Stage1:
@@ -226,12 +225,12 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[2] == 0)
+                        if (controler.Status[TcpControler.XAxis] == TcpControler.AxisStateType.AX_READY)
                         {
                             // This is a long move toward the positive limit. The axis is expected
-                            // to hit LMT+ before reaching 1000. A return value of 0 means the
+                            // to hit LMT+ before reaching 1000. An Error result means the
                             // command failed, which drops the axis to None and halts it.
-                            if ((int)controler.SPTP(2, 1000, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.XAxis, 1000, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 XState = HomeStateType.None;
                             }
@@ -245,12 +244,12 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[2] == 0)
+                        if (controler.Status[TcpControler.XAxis] == TcpControler.AxisStateType.AX_READY)
                         {
                             // This backs off in 5-unit steps from the current position until LMT+
                             // releases. For example, at 812 the target is 807, and another step is
                             // sent each time the axis goes idle with the switch still on.
-                            if (controler.SPTP(2, controler.PosMM[2] - 5, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.XAxis, controler.PosMM[TcpControler.XAxis] - 5, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 XState = HomeStateType.None;
                             }
@@ -264,12 +263,12 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[2] == 0)
+                        if (controler.Status[TcpControler.XAxis] == TcpControler.AxisStateType.AX_READY)
                         {
                             // This creeps back toward the switch in +100 steps from the current
                             // position. Stopping at the moment the switch turns on makes the final
                             // contact repeatable.
-                            if (controler.SPTP(2, controler.PosMM[2] + 100, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.XAxis, controler.PosMM[TcpControler.XAxis] + 100, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 XState = HomeStateType.None;
                             }
@@ -279,20 +278,20 @@ namespace SucfaceMount
                 case HomeStateType.OK:
                     // The axis is halted first, and the position is written only once it reports
                     // idle. A failed halt sends the axis to None, which keeps retrying the halt.
-                    if (controler.Status[2] != 0)
+                    if (controler.Status[TcpControler.XAxis] != TcpControler.AxisStateType.AX_READY)
                     {
-                        if (controler.SHalt(2) == 0)
+                        if (controler.SHalt(TcpControler.XAxis) == CmdResultType.Error)
                         {
                             XState = HomeStateType.None;
                         }
                     }
                     else
                     {
-                        // Only the X slot of datas (index 2) is set. The other entries stay 0 and
+                        // Only the X slot of datas is set. The other entries stay 0 and
                         // are passed with the XMark axis selector.
                         double[] datas = new double[6];
 
-                        datas[2] = HomePosX;
+                        datas[TcpControler.XAxis] = HomePosX;
                         // If WritePos fails, the state stays OK and the write is retried on the
                         // next tick.
                         if (controler.WritePos(TcpControler.AxisType.XMark, datas))
@@ -311,9 +310,9 @@ namespace SucfaceMount
             switch (YState)
             {
                 case HomeStateType.None:
-                    if (controler.Status[4] != 0)
+                    if (controler.Status[TcpControler.YAxis] != TcpControler.AxisStateType.AX_READY)
                     {
-                        controler.SHalt(4);
+                        controler.SHalt(TcpControler.YAxis);
                     }
                     break;
                 case HomeStateType.Stage1:
@@ -323,9 +322,9 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[4] == 0)
+                        if (controler.Status[TcpControler.YAxis] == TcpControler.AxisStateType.AX_READY)
                         {
-                            if (controler.SPTP(4, 1000, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.YAxis, 1000, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 YState = HomeStateType.None;
                             }
@@ -339,9 +338,9 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[4] == 0)
+                        if (controler.Status[TcpControler.YAxis] == TcpControler.AxisStateType.AX_READY)
                         {
-                            if (controler.SPTP(4, controler.PosMM[4] - 5, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.YAxis, controler.PosMM[TcpControler.YAxis] - 5, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 YState = HomeStateType.None;
                             }
@@ -355,9 +354,9 @@ namespace SucfaceMount
                     }
                     else
                     {
-                        if (controler.Status[4] == 0)
+                        if (controler.Status[TcpControler.YAxis] == TcpControler.AxisStateType.AX_READY)
                         {
-                            if (controler.SPTP(4, controler.PosMM[4] + 100, CmdType.CMD_PTP_IMM) == 0)
+                            if (controler.SPTP(TcpControler.YAxis, controler.PosMM[TcpControler.YAxis] + 100, CmdType.CMD_PTP_IMM) == CmdResultType.Error)
                             {
                                 YState = HomeStateType.None;
                             }
@@ -365,9 +364,9 @@ namespace SucfaceMount
                     }
                     break;
                 case HomeStateType.OK:
-                    if (controler.Status[4] != 0)
+                    if (controler.Status[TcpControler.YAxis] != TcpControler.AxisStateType.AX_READY)
                     {
-                        if (controler.SHalt(4) == 0)
+                        if (controler.SHalt(TcpControler.YAxis) == CmdResultType.Error)
                         {
                             YState = HomeStateType.None;
                         }
@@ -376,9 +375,9 @@ namespace SucfaceMount
                     {
                         double[] datas = new double[6];
 
-                        // Only the Y slot of datas (index 4) is set, and YMark selects which entry
+                        // Only the Y slot of datas is set, and YMark selects which entry
                         // is written.
-                        datas[4] = HomePosY;
+                        datas[TcpControler.YAxis] = HomePosY;
                         if (controler.WritePos(TcpControler.AxisType.YMark, datas))
                         {
                             // Y homing kicks off X, so the axes home one after the other, Y first.
@@ -404,7 +403,7 @@ namespace SucfaceMount
             // homing is already under way is ignored; a homed axis is homed again.
             if (YState == HomeStateType.None || YState == HomeStateType.Done)
             {
-                // This re-applies the speed on axis 4 before every start, in case it was changed
+                // This re-applies speed grade 4 before every start, in case it was changed
                 // since the dialog loaded.
                 controler.WriteSpeed_IMM(4, 100);
                 YState = HomeStateType.Stage1;
