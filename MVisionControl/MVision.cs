@@ -142,7 +142,7 @@ namespace MVisionControl
         private double compHeight;
         private double compOffsetW;
         private double compOffsetH;
-        private double compOoffsetA;
+        private double compOffsetA;
         private int compThreshold;
         private double compAngle1;
         private double markVisionOffsetX;
@@ -323,7 +323,7 @@ namespace MVisionControl
         public double CompOffsetA
         {
             // The angle is returned unscaled.
-            get { return compOoffsetA; }
+            get { return compOffsetA; }
         }
 
         public int CompThreshold
@@ -495,9 +495,6 @@ namespace MVisionControl
                 // The stop path releases the semaphore to wake this thread, so the flag must be
                 // checked again here before any frame is grabbed.
                 if (_CheckCompStop) break;
-                TimeSpan ts1, ts2;
-                DateTime startTime = DateTime.Now;
-                ts1 = new TimeSpan(startTime.Ticks);
                 // The previous frame is kept until the next pass and freed here. If the camera is
                 // missing or QueryFrame fails, m_ip stays zero and the native check receives 0 as
                 // the frame pointer.
@@ -526,7 +523,7 @@ namespace MVisionControl
                         // Results are read back as raw pixel values. The
                         // CompWidth/CompHeight/CompOffset properties scale them on read, so they
                         // can change mid-read while a pass is running.
-                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOoffsetA);
+                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOffsetA);
 
 
                         break;
@@ -543,7 +540,7 @@ namespace MVisionControl
 
                         MVSetThreshold(compThreshold);
                         compSum = MVCheckNozzle(m_ip, handle, Width, Height);
-                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOoffsetA);
+                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOffsetA);
 
                         break;
 
@@ -559,11 +556,9 @@ namespace MVisionControl
                         }
                         MVSetThreshold(compThreshold);
                         compSum = MVCheckMark(m_ip, handle, Width, Height, ModeShape);
-                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOoffsetA);
+                        MVGetOffset(out compWidth, out compHeight, out compOffsetW, out compOffsetH, out compOffsetA);
                         break;
                 }
-                ts2 = new TimeSpan(DateTime.Now.Ticks);
-                ts1.Subtract(ts2).Duration();
                 // It flips once per finished pass. A caller that polls it can tell a new result
                 // has arrived even when the values did not change.
                 HeartBeat = !HeartBeat;
