@@ -189,8 +189,8 @@ namespace SucfaceMount
             uint ua;
             // The combo box is a drop-down list, so Text is always one of the nine-digit entries
             // built in LoadCameraKey.
-            if (uint.TryParse(comboBoxFeedCamera1.Text.ToString(), out ua)) owner.CameraKey1 = ua;
-            if (uint.TryParse(comboBoxFeedCamera2.Text.ToString(), out ua)) owner.CameraKey2 = ua;
+            if (uint.TryParse(comboBoxFeedCamera1.Text, out ua)) owner.CameraKey1 = ua;
+            if (uint.TryParse(comboBoxFeedCamera2.Text, out ua)) owner.CameraKey2 = ua;
             if (Double.TryParse(textBoxFeedBack.Text, out da)) owner.FeedBack = da;
             if (Double.TryParse(textBoxMarkVisionOffsetX.Text, out da)) owner.MarkVisionOffsetX = da;
             if (Double.TryParse(textBoxMarkVisionOffsetY.Text, out da)) owner.MarkVisionOffsetY = da;
@@ -242,8 +242,8 @@ namespace SucfaceMount
                 owner.VisionValueComp = da;     //元件检测阈值
             }
             uint ua;
-            if (uint.TryParse(comboBoxFeedCamera1.Text.ToString(), out ua)) owner.CameraKey1 = ua;
-            if (uint.TryParse(comboBoxFeedCamera2.Text.ToString(), out ua)) owner.CameraKey2 = ua;
+            if (uint.TryParse(comboBoxFeedCamera1.Text, out ua)) owner.CameraKey1 = ua;
+            if (uint.TryParse(comboBoxFeedCamera2.Text, out ua)) owner.CameraKey2 = ua;
             if (Double.TryParse(textBoxFeedBack.Text, out da)) owner.FeedBack = da;
             if (Double.TryParse(textBoxMarkVisionOffsetX.Text, out da)) owner.MarkVisionOffsetX = da;
             if (Double.TryParse(textBoxMarkVisionOffsetY.Text, out da)) owner.MarkVisionOffsetY = da;
